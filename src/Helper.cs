@@ -1,0 +1,225 @@
+using System;
+using System.Collections.Generic;
+using System.Data.SqlClient;
+using System.IO;
+using System.Security.Cryptography;
+using System.Text;
+using System.Windows.Forms;
+using System.Xml.Serialization;
+
+namespace Ralbevik.DataImport
+{
+    public class Helper
+    {
+        private static string rgbIV = "IVHOLDER";
+        private static string rgbKey = "KEYHOLDR";
+        public static string connectionString;
+        public static string dbName;
+        public static string ExportDate;
+        public static int UserId = 0;
+
+        public static string BackUpError { get; set; }
+
+        public static bool IsBackUpSuccessful { get; set; }
+
+        public static void BackUpDataBase(string SavePath)
+        {
+            IsBackUpSuccessful = false;
+            BackUpError = string.Empty;
+            if (!string.IsNullOrEmpty(connectionString) && !connectionString.Contains(".hostedresource.com"))
+            {
+                using (var sqlConnection = new SqlConnection(connectionString))
+                {
+                    try
+                    {
+                        sqlConnection.Open();
+                        using (var cmd = new SqlCommand("BACKUP DATABASE @dbName TO DISK = @savePath WITH FORMAT,MEDIANAME = 'Z_SQLServerBackups',NAME = @backupName;", sqlConnection))
+                        {
+                            cmd.Parameters.AddWithValue("@dbName", (object)dbName ?? DBNull.Value);
+                            cmd.Parameters.AddWithValue("@savePath", (object)SavePath ?? DBNull.Value);
+                            cmd.Parameters.AddWithValue("@backupName", "Full Backup of " + dbName);
+                            try
+                            {
+                                // Process Backup
+                                cmd.ExecuteNonQuery();
+                                IsBackUpSuccessful = true;
+                            }
+                            catch (Exception ex)
+                            {
+                                IsBackUpSuccessful = false;
+                                BackUpError = ex.Message;
+                                if (BackUpError.Contains("Access is denied"))
+                                    BackUpError = "You do not have persmission to write in the folder you have selected. Please check the security in that folder.";
+                            }
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        IsBackUpSuccessful = false;
+                        BackUpError = ex.Message;
+                    }
+                }
+            }
+            else
+                BackUpError = "You donot have permission.";
+        }
+
+        public static void BindIpAddressTextBox(TextBox textBox)
+        {
+            textBox.TextAlign = HorizontalAlignment.Center;
+            textBox.KeyPress += new KeyPressEventHandler(textBoxNumber_KeyPress);
+            textBox.KeyUp += new KeyEventHandler(textBoxNumber_KeyUp);
+        }
+
+        public static string GetDatabaseIP()
+        {
+            var sqlCB = new System.Data.SqlClient.SqlConnectionStringBuilder(connectionString);
+            return sqlCB.DataSource;
+        }
+
+        private static Company DecryptAndDeserialize(string filename)
+        {
+            Company obj;
+            using (FileStream fsread = File.Open(filename, FileMode.Open))
+            {
+                DES des = new DESCryptoServiceProvider();
+                using (CryptoStream s = new CryptoStream(fsread, des.CreateDecryptor(ASCIIEncoding.ASCII.GetBytes(rgbKey), ASCIIEncoding.ASCII.GetBytes(rgbIV)), CryptoStreamMode.Read))
+                {
+                    var xSerial = new XmlSerializer(typeof(Company));
+                    obj = (Company)xSerial.Deserialize(s);
+                }
+            }
+            return obj;
+        }
+
+        private static DeviceLogs DecryptAndDeserializeAttendances(string filename)
+        {
+            DeviceLogs obj;
+            using (FileStream fsread = File.Open(filename, FileMode.Open))
+            {
+                DES des = new DESCryptoServiceProvider();
+                using (CryptoStream s = new CryptoStream(fsread, des.CreateDecryptor(ASCIIEncoding.ASCII.GetBytes(rgbKey), ASCIIEncoding.ASCII.GetBytes(rgbIV)), CryptoStreamMode.Read))
+                {
+                    var xSerial = new XmlSerializer(typeof(DeviceLogs));
+                    obj = (DeviceLogs)xSerial.Deserialize(s);
+                }
+            }
+            return obj;
+        }
+
+        private static void EncryptAndSerialize(string filename, Company obj)
+        {
+            using (FileStream fsOut = File.Open(filename, FileMode.Create))
+            {
+                DES des = new DESCryptoServiceProvider();
+                using (CryptoStream cryptostream = new CryptoStream(fsOut, des.CreateEncryptor(ASCIIEncoding.ASCII.GetBytes(rgbKey), ASCIIEncoding.ASCII.GetBytes(rgbIV)), CryptoStreamMode.Write))
+                {
+                    var xSerial = new XmlSerializer(typeof(Company));
+                    xSerial.Serialize(cryptostream, obj);
+                }
+            }
+        }
+
+        public static void EncryptAndSerializeAttendances(string filename, DeviceLogs obj)
+        {
+            using (FileStream fsOut = File.Open(filename, FileMode.Create))
+            {
+                DES des = new DESCryptoServiceProvider();
+                using (CryptoStream cryptostream = new CryptoStream(fsOut, des.CreateEncryptor(ASCIIEncoding.ASCII.GetBytes(rgbKey), ASCIIEncoding.ASCII.GetBytes(rgbIV)), CryptoStreamMode.Write))
+                {
+                    var xSerial = new XmlSerializer(typeof(DeviceLogs));
+                    xSerial.Serialize(cryptostream, obj);
+                }
+            }
+        }
+
+        public static void ExecuteNonQuery(string sql)
+        {
+            using (var conn = new SqlConnection(connectionString))
+            {
+                conn.Open();
+                using (var cmd = new SqlCommand(sql, conn))
+                {
+                    cmd.CommandType = System.Data.CommandType.Text;
+                    cmd.CommandTimeout = 60;
+                    cmd.ExecuteNonQuery();
+                }
+            }
+        }
+
+        public static IEnumerable<ComboboxItem> GetBranches()
+        {
+            var conn = new SqlConnection(connectionString); conn.Open();
+            var cmd = new SqlCommand("select * from Branch", conn) { CommandType = System.Data.CommandType.Text };
+            using (var dr = cmd.ExecuteReader())
+            {
+                if (dr.HasRows)
+                {
+                    while (dr.Read())
+                    {
+                        var item = new ComboboxItem()
+                        {
+                            Value = Convert.ToString(dr["Id"]),
+                            Text = Convert.ToString(dr["Name"])
+                        };
+                        yield return item;
+                    }
+                }
+            }
+            conn.Close();
+        }
+
+        public static string GetMaxAttendanceDate(string IpAddress, int BranchId)
+        {
+            var conn = new SqlConnection(connectionString); conn.Open();
+            var cmd = new SqlCommand("GetMaxAttendanceDate", conn) { CommandType = System.Data.CommandType.StoredProcedure };
+            cmd.Parameters.Add(new SqlParameter("IpAddress", IpAddress));
+            cmd.Parameters.Add(new SqlParameter("BranchId", BranchId));
+            var dbMaxDate = cmd.ExecuteScalar().ToString();
+            conn.Close();
+            return dbMaxDate;
+        }
+
+        public static Company GetSettings()
+        {
+            if (File.Exists("settings.ez"))
+            {
+                var c = DecryptAndDeserialize("settings.ez");
+                return c;
+            }
+            return null;
+        }
+
+        public static void SetSettings(Company company)
+        {
+            EncryptAndSerialize("settings.ez", company);
+        }
+
+        private static void textBoxNumber_KeyPress(object sender, KeyPressEventArgs e)
+        {
+            if (Convert.ToInt32(e.KeyChar) == 13 || Convert.ToInt32(e.KeyChar) == 46)
+            {
+                e.Handled = true;
+                SendKeys.Send("{TAB}");
+            }
+            else if ((Convert.ToInt32(e.KeyChar) < 48 || Convert.ToInt32(e.KeyChar) > 57) && (Convert.ToInt32(e.KeyChar) != 8))
+            {
+                e.Handled = true;
+            }
+        }
+
+        private static void textBoxNumber_KeyUp(object sender, KeyEventArgs e)
+        {
+            var textBox = (TextBox)sender;
+            if (textBox.Text != string.Empty && Convert.ToInt32(textBox.Text) > 255)
+            {
+                textBox.Text = "255";
+            }
+
+            if (textBox.Text.Length == 3)
+            {
+                SendKeys.Send("{TAB}");
+            }
+        }
+    }
+}
