@@ -390,7 +390,7 @@ namespace Ralbevik.DataImport
             {
                 // If the COM object cannot be created, the catch returns null with isConnected
                 // still false.
-                var czkem = (CZKEM)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("00853A19-BD51-419B-9269-2DABE57EB61F")));
+                var czkem = new CZKEM();
                 //向设备发送连接请求 
                 while (i < 10)
                 {

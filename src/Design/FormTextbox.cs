@@ -1,0 +1,8 @@
+using System.Windows.Forms;
+
+namespace Ralbevik.DataImport.Design
+{
+    public class FormTextbox : TextBox
+    {
+    }
+}
