@@ -16,6 +16,7 @@ namespace Ralbevik.DataImport
     {
         readonly BackgroundWorker _bw = new BackgroundWorker();
         readonly System.Windows.Forms.Timer _timer1 = new System.Windows.Forms.Timer();
+        readonly System.Windows.Forms.Timer _timer2 = new System.Windows.Forms.Timer();
 
         private Company _company;
         private string _error = string.Empty;
@@ -33,6 +34,7 @@ namespace Ralbevik.DataImport
             _bw.ProgressChanged += bw_ProgressChanged;
             _bw.RunWorkerCompleted += bw_RunWorkerCompleted;
             _timer1.Tick += timer1_Tick;
+            _timer2.Tick += timer2_Tick;
         }
 
         private void lblLogToggle_Click(object sender, EventArgs e)
@@ -58,6 +60,10 @@ namespace Ralbevik.DataImport
             Visible = false;
 
             _company = Helper.GetSettings();
+            // BackUpInterval is in minutes like Interval; without it or a BackUpPath no backup runs.
+            _timer2.Enabled = _company?.BackUpInterval > 0 && !string.IsNullOrEmpty(_company.BackUpPath);
+            if (_timer2.Enabled)
+                _timer2.Interval = _company.BackUpInterval.Value * 60000;
             if (_company != null)
             {
                 Helper.connectionString = $"Data Source={_company.Server}; Initial Catalog={_company.DataBase}; User ID={_company.UserId}; Password={_company.Password};Encrypt=True;TrustServerCertificate=True;";
@@ -453,6 +459,15 @@ namespace Ralbevik.DataImport
         {
             _timer1.Enabled = false;
             TriggerBackgroundWorker();
+        }
+
+        private void timer2_Tick(object sender, EventArgs e)
+        {
+            Helper.dbName = _company.DataBase;
+            Helper.BackUpDataBase(System.IO.Path.Combine(_company.BackUpPath, $"{_company.DataBase}_{DateTime.Now:yyyyMMddHHmmss}.bak"));
+            WriteLog(Helper.IsBackUpSuccessful
+                ? $"[{DateTime.Now}] Backup of {_company.DataBase} written to {_company.BackUpPath}" + Environment.NewLine
+                : $"[{DateTime.Now}] Backup error: {Helper.BackUpError}" + Environment.NewLine);
         }
 
         private void btnSettings_Click(object sender, EventArgs e)
