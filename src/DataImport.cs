@@ -212,10 +212,10 @@ namespace Ralbevik.DataImport
         private void btnOk_Click(object sender, EventArgs e)
         {
             txtLog.Text = string.Empty;
-            // Both values keep the time of day the pickers hold, and the filter in
-            // CollectDataFromDevice compares full date-times against them.
-            _datefrom = dtpFromDate.Value;
-            _dateto = dtpToDate.Value;
+            // The period runs from the start of the From day to the last second of the To day, the
+            // same whole days SaveData deletes.
+            _datefrom = dtpFromDate.Value.Date;
+            _dateto = dtpToDate.Value.Date.AddDays(1).AddSeconds(-1);
             if (!_bw.IsBusy)
             {
                 // A message left from the previous run would otherwise block SaveData and the
