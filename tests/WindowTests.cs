@@ -1,3 +1,7 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using Ralbevik.DataImport.Design;
 using Xunit;
@@ -7,7 +11,7 @@ namespace Ralbevik.DataImport.Tests
     public class WindowTests : FormsTest
     {
         [Fact]
-        public void LoginLetsOnlyTheRightUserIn()
+        public void LoginRefusesAWrongPassword()
         {
             var login = Show(new FormLogin());
             Run(() =>
@@ -18,11 +22,42 @@ namespace Ralbevik.DataImport.Tests
             Assert.Equal("Invalid credentials.", Message(() => Get<Button>(login, "btnLogin").PerformClick()));
             Assert.Equal(0, Helper.UserId);
             Assert.True(Run(() => login.Visible));
+        }
 
-            Run(() => Get<TextBox>(login, "txtPassword").Text = "<admin-password>");
-            Click(login, "btnLogin");
-            Assert.Equal(1, Helper.UserId);
-            Assert.True(Run(() => login.IsDisposed));
+        [Fact]
+        public void ProgramRunsTheImportOnlyAfterAGoodLogin()
+        {
+            Assert.Equal(new string[0], RunProgram(login => ((Button)Get<FormControlBox>(login, "formControlBox1").Controls[1]).PerformClick()));
+            Assert.Equal(new[] { "FormDataImport" }, RunProgram(login =>
+            {
+                Get<TextBox>(login, "txtUsername").Text = "admin";
+                Get<TextBox>(login, "txtPassword").Text = "<admin-password>";
+                Get<Button>(login, "btnLogin").PerformClick();
+            }));
+        }
+
+        // Runs Program.Main on a thread of its own, acts on its login form, and returns the forms
+        // that were opened after the login until Main returned.
+        private static string[] RunProgram(Action<Form> act)
+        {
+            Helper.UserId = 0;
+            var main = typeof(Helper).Assembly.EntryPoint;
+            var program = new Thread(() => main.Invoke(null, null));
+            program.SetApartmentState(ApartmentState.STA);
+            program.Start();
+            Form login = null;
+            WaitFor(() => (login = Application.OpenForms.OfType<FormLogin>().FirstOrDefault()) != null, "the login");
+            login.Invoke(new Action(() => act(login)));
+            var opened = new List<string>();
+            while (!program.Join(100))
+            {
+                foreach (Form form in Run(() => Application.OpenForms.Cast<Form>().Where(f => !(f is FormLogin)).ToList()))
+                {
+                    opened.Add(form.Name);
+                    form.Invoke(new Action(form.Close));
+                }
+            }
+            return opened.Distinct().ToArray();
         }
 
         [Fact]
