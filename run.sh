@@ -11,7 +11,6 @@ dotnet build "$root/src" -c Release -v q -nologo
 dotnet build "$root/stubs/SqlServer" -c Release -v q -nologo
 xdpyinfo >/dev/null 2>&1 || { Xvfb "$DISPLAY" -screen 0 1024x768x24 & sleep 1; }
 pgrep -x trayer >/dev/null || { trayer --edge bottom --align right --widthtype request --height 24 & }
-pkill -f SqlServer.dll || true
 dotnet "$root/stubs/SqlServer/bin/Release/net10.0/SqlServer.dll" "$root/src/db/schema.sql" "$work"/*.sql > "$work/sqlserver.log" &
 trap 'kill %dotnet 2>/dev/null || true' EXIT
 cd "$work" && mono "$root/src/bin/Release/net48/DataImport.exe"
