@@ -161,7 +161,7 @@ namespace Ralbevik.DataImport.Tests
         }
 
         // PersonalId, SignInDate and SignInTime of each stored punch, in order.
-        protected List<string> Punches() =>
+        protected List<string> StoredPunches() =>
             Query("SELECT * FROM DeviceLog").Select(r => $"{r[0]} {r[3]} {r[4]}").OrderBy(p => p).ToList();
     }
 }

@@ -16,7 +16,7 @@ namespace Ralbevik.DataImport.Tests
             Helper.SetSettings(Settings(Device("192.0.2.10", "B&W"), Device("192.0.2.99", "B&W"), Device("192.0.2.20", "Color", 2)));
             var form = Show(new FormDataImport());
             WaitForRun(form, "Data Import Completed!");
-            Assert.Equal(new[] { "101 12/01/2026 08:02:11", "102 12/01/2026 08:15:40", "201 12/02/2026 16:30:00" }, Punches());
+            Assert.Equal(new[] { "101 12/01/2026 08:02:11", "102 12/01/2026 08:15:40", "201 12/02/2026 16:30:00" }, StoredPunches());
             Assert.Contains("Error: Connection to device 192.0.2.99 could not be established", Log(form));
             Assert.Equal(new object[] { 201, 15, 1, 2, "192.0.2.20", "2026-12-02 16:30:00" },
                 Query("SELECT * FROM DeviceLog WHERE PersonalId = @id", new SqlParameter("@id", 201)).Single().Where((v, i) => i != 3 && i != 4));
@@ -27,7 +27,7 @@ namespace Ralbevik.DataImport.Tests
             Punches("192.0.2.10", "101,1,1,2026-12-01 17:01:05");
             Call(form, "timer1_Tick");
             WaitForRun(form, "Data Import Completed!");
-            Assert.Equal(new[] { "101 12/01/2026 17:01:05", "102 12/01/2026 08:15:40", "201 12/02/2026 16:30:00" }, Punches());
+            Assert.Equal(new[] { "101 12/01/2026 17:01:05", "102 12/01/2026 08:15:40", "201 12/02/2026 16:30:00" }, StoredPunches());
         }
 
         [Fact]
@@ -40,12 +40,12 @@ namespace Ralbevik.DataImport.Tests
             Click(form, "btnStop");
             WaitForRun(form, "User interrupted the process.");
             Assert.Equal("start", Run(() => Get<Button>(form, "btnStop").Tag));
-            Assert.InRange(Punches().Count, 1, 2999);
+            Assert.InRange(StoredPunches().Count, 1, 2999);
 
             Click(form, "btnStop");
             Assert.Equal("stop", Run(() => Get<Button>(form, "btnStop").Tag));
             WaitForRun(form, "Data Import Completed!");
-            Assert.Equal(3000, Punches().Count);
+            Assert.Equal(3000, StoredPunches().Count);
         }
 
         [Fact]
@@ -59,8 +59,8 @@ namespace Ralbevik.DataImport.Tests
             Helper.SetSettings(Settings(Device("192.0.2.20", "B&W")));
             Click(form, "btnRestart");
             WaitForRun(form, "Data Import Completed!");
-            Assert.Contains("201 12/02/2026 07:55:00", Punches());
-            Assert.True(Punches().Count < 3000);
+            Assert.Contains("201 12/02/2026 07:55:00", StoredPunches());
+            Assert.True(StoredPunches().Count < 3000);
             Assert.True(Run(() => Get<Button>(form, "btnStop").Enabled && Get<Button>(form, "btnRestart").Enabled));
         }
 

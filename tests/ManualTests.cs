@@ -30,7 +30,7 @@ namespace Ralbevik.DataImport.Tests
             WaitFor(() => Get<Label>(manual, "txtLog").Text != string.Empty, "the manual import");
             Assert.Equal("Data Import Completed!", Run(() => Get<Label>(manual, "txtLog").Text));
             var expected = new[] { "102 12/02/2026 06:00:00", "103 12/03/2026 23:30:00", "201 12/03/2026 12:00:00", "7 12/01/2026 23:00:00", "9 12/04/2026 01:00:00" };
-            Assert.Equal(expected, Punches());
+            Assert.Equal(expected, StoredPunches());
             Assert.Equal(new[] { "2026-12-01", "2026-12-04" }, Query("SELECT * FROM Attendance").Select(r => r[0]));
 
             // One unreachable device: nothing is deleted.
@@ -39,7 +39,7 @@ namespace Ralbevik.DataImport.Tests
             Click(manual, "btnOk");
             WaitFor(() => Get<Label>(manual, "txtLog").Text != string.Empty, "the manual import");
             Assert.Equal("Error: Connection to device 192.0.2.99 could not be established", Run(() => Get<Label>(manual, "txtLog").Text));
-            Assert.Equal(expected, Punches());
+            Assert.Equal(expected, StoredPunches());
         }
 
         private void Store(int personalId, string date, string time) =>
