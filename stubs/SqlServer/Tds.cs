@@ -10,7 +10,7 @@ namespace SqlServer;
 public class TdsSession
 {
     private const byte TabularResult = 0x04;
-    private static readonly byte[] Collation = { 0x09, 0x04, 0xD0, 0x00, 0x34 };
+    internal static readonly byte[] Collation = { 0x09, 0x04, 0xD0, 0x00, 0x34 };
     private readonly TcpClient _client;
     private readonly Database _db;
     private readonly X509Certificate2 _certificate;
@@ -44,8 +44,6 @@ public class TdsSession
                 while (true)
                 {
                     var payload = ReadMessage(out var type);
-                    if (payload == null)
-                        return;
                     var reply = new TokenWriter();
                     switch (type)
                     {
@@ -61,7 +59,7 @@ public class TdsSession
         }
         catch (Exception ex) when (ex is IOException or ObjectDisposedException)
         {
-            // The client closed the connection.
+            // The client closed the connection (EndOfStreamException is an IOException).
         }
     }
 
@@ -217,35 +215,20 @@ public class TdsSession
         return null;
     }
 
-    // A message is one or more packets, the last with the end-of-message bit; null at the end.
+    // A message is one or more packets, the last with the end-of-message bit.
     private byte[] ReadMessage(out byte type)
     {
         var message = new MemoryStream();
         var header = new byte[8];
-        type = 0;
         do
         {
-            if (!ReadExactly(_stream, header))
-                return null;
+            _stream.ReadExactly(header);
             type = header[0];
             var body = new byte[((header[2] << 8) | header[3]) - 8];
-            if (!ReadExactly(_stream, body))
-                return null;
+            _stream.ReadExactly(body);
             message.Write(body);
         } while ((header[1] & 0x01) == 0);
         return message.ToArray();
-    }
-
-    internal static bool ReadExactly(Stream stream, byte[] buffer)
-    {
-        for (var read = 0; read < buffer.Length;)
-        {
-            var n = stream.Read(buffer, read, buffer.Length - read);
-            if (n == 0)
-                return false;
-            read += n;
-        }
-        return true;
     }
 
     private void Send(byte type, byte[] payload)
@@ -283,8 +266,7 @@ public class PreloginTlsStream : Stream
         if (_left == 0)
         {
             var header = new byte[8];
-            if (!TdsSession.ReadExactly(_inner, header))
-                return 0;
+            _inner.ReadExactly(header);
             _left = ((header[2] << 8) | header[3]) - 8;
         }
         var read = _inner.Read(buffer, offset, Math.Min(count, _left));
@@ -367,7 +349,7 @@ public class TokenWriter
             {
                 Byte(0xE7);
                 UInt16(8000);
-                Bytes(0x09, 0x04, 0xD0, 0x00, 0x34);
+                Bytes(TdsSession.Collation);
             }
             var name = Encoding.Unicode.GetBytes(column.Name);
             Byte(name.Length / 2);
