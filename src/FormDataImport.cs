@@ -376,22 +376,17 @@ namespace Ralbevik.DataImport
 
         private void bw_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            if (e.Cancelled)
+            // A Tag on btnRestart marks a cancellation requested by Restart. The run is
+            // restarted here because IsBusy is already false by the time this event fires, also
+            // when the request came after the run's last check and the run was not cancelled.
+            if (btnRestart.Tag != null)
             {
-                // A Tag on btnRestart marks a cancellation requested by Restart. The run is
-                // restarted here because IsBusy is already false by the time this event fires.
-                if (btnRestart.Tag != null)
-                {
-                    btnRestart.Tag = null;
-                    FormDataImport_Load(null, null);
-                }
-                else
-                {
-                    WriteToProgress("User interrupted the process.", 0, 0);
-                }
-                // These buttons were disabled while the cancellation was pending.
-                btnStop.Enabled = true;
-                btnRestart.Enabled = true;
+                btnRestart.Tag = null;
+                FormDataImport_Load(null, null);
+            }
+            else if (e.Cancelled)
+            {
+                WriteToProgress("User interrupted the process.", 0, 0);
             }
             else if (_error != string.Empty)
             {
@@ -403,7 +398,11 @@ namespace Ralbevik.DataImport
                 WriteToProgress("Data Import Completed!", 0, 0);
             }
 
-            _timer1.Enabled = true;
+            // These buttons were disabled while a cancellation was pending.
+            btnStop.Enabled = true;
+            btnRestart.Enabled = true;
+            // A stopped import stays stopped until Start, whose run turns the timer on again.
+            _timer1.Enabled = btnStop.Tag.ToString() == "stop";
         }
 
         private void bw_ProgressChanged(object sender, ProgressChangedEventArgs e)

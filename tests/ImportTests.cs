@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Data.SqlClient;
 using System.Linq;
 using System.Windows.Forms;
@@ -40,6 +41,7 @@ namespace Ralbevik.DataImport.Tests
             Click(form, "btnStop");
             WaitForRun(form, "User interrupted the process.");
             Assert.Equal("start", Run(() => Get<Button>(form, "btnStop").Tag));
+            Assert.False(Run(() => Get<Timer>(form, "_timer1").Enabled));
             Assert.InRange(StoredPunches().Count, 1, 2999);
 
             Click(form, "btnStop");
@@ -62,6 +64,39 @@ namespace Ralbevik.DataImport.Tests
             Assert.Contains("201 12/02/2026 07:55:00", StoredPunches());
             Assert.True(StoredPunches().Count < 3000);
             Assert.True(Run(() => Get<Button>(form, "btnStop").Enabled && Get<Button>(form, "btnRestart").Enabled));
+        }
+
+        [Fact]
+        public void AStopOrRestartAfterTheRunsLastCheckLeavesBothButtonsWorking()
+        {
+            Punches("192.0.2.10", "101,1,0,2026-12-01 08:02:11");
+            Helper.SetSettings(Settings(Device("192.0.2.10", "B&W")));
+            var form = new FormDataImport();
+            // This handler runs after the import's own DoWork, so its click comes after the run's
+            // last look at CancellationPending and before the run completes.
+            var runs = 0;
+            string click = "btnStop";
+            Get<BackgroundWorker>(form, "_bw").DoWork += (s, e) =>
+            {
+                runs++;
+                if (click != null)
+                    Click(form, click);
+                click = null;
+            };
+            Show(form);
+            WaitForRun(form, "Data Import Completed!");
+            Assert.Equal("start", Run(() => Get<Button>(form, "btnStop").Tag));
+            Assert.True(Run(() => Get<Button>(form, "btnStop").Enabled && Get<Button>(form, "btnRestart").Enabled && !Get<Timer>(form, "_timer1").Enabled));
+
+            Click(form, "btnStop");
+            WaitForRun(form, "Data Import Completed!");
+            Assert.Equal(2, runs);
+
+            click = "btnRestart";
+            Call(form, "timer1_Tick");
+            WaitForRun(form, "Data Import Completed!");
+            Assert.Equal(4, runs);
+            Assert.True(Run(() => Get<Button>(form, "btnStop").Enabled && Get<Button>(form, "btnRestart").Enabled && Get<Button>(form, "btnRestart").Tag == null));
         }
 
         private static string[] ManyPunches(int count) =>
