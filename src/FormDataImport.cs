@@ -55,6 +55,9 @@ namespace Ralbevik.DataImport
 
         private void FormDataImport_Load(object sender, EventArgs e)
         {
+            // Under Mono, changing ShowInTaskbar recreates the window and raises Load again, so
+            // this runs once from Load. Restart calls it directly to read the settings anew.
+            Load -= FormDataImport_Load;
             // The form starts hidden and is shown or hidden again by clicking the tray icon.
             ShowInTaskbar = false;
             Visible = false;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
@@ -61,7 +62,30 @@ namespace Ralbevik.DataImport.Tests
         }
 
         [Fact]
-        public void WithoutSettingsTheLogPanelAndTheTrayStillWork()
+        public void TheTrayIconHidesAndShowsTheWindowWithoutStartingAnImport()
+        {
+            Punches("192.0.2.10", "101,1,0,2026-12-01 08:02:11");
+            Helper.SetSettings(Settings(Device("192.0.2.10", "B&W")));
+            var form = new FormDataImport();
+            var runs = 0;
+            Get<BackgroundWorker>(form, "_bw").DoWork += (s, e) => runs++;
+            Show(form);
+            WaitForRun(form, "Data Import Completed!");
+            Run(() => ((Button)Get<FormControlBox>(form, "formControlBox1").Controls[0]).PerformClick());
+            // A shown window has a handle: under Mono the window could stay Visible without one.
+            var shown = new List<bool> { Run(() => form.Visible && form.IsHandleCreated) };
+            for (var i = 0; i < 3; i++)
+            {
+                Call(form, "TrayIcon_Click");
+                shown.Add(Run(() => form.Visible && form.IsHandleCreated));
+            }
+            WaitForRun(form, "Data Import Completed!");
+            Assert.Equal(new[] { false, true, false, true }, shown);
+            Assert.Equal(1, runs);
+        }
+
+        [Fact]
+        public void WithoutSettingsTheLogPanelStillWorks()
         {
             var form = Show(new FormDataImport());
             Assert.Equal("No settings found. Please click on settings for set up.", Progress(form));
@@ -78,12 +102,6 @@ namespace Ralbevik.DataImport.Tests
             Assert.Equal("a log line", Run(() => Clipboard.GetText()));
             Click(form, "btnClear");
             Assert.Equal(string.Empty, Log(form));
-
-            // The control box's minimize hides the main form to the tray; the tray click shows it.
-            Run(() => ((Button)Get<FormControlBox>(form, "formControlBox1").Controls[0]).PerformClick());
-            Assert.False(Run(() => form.Visible || form.ShowInTaskbar));
-            Call(form, "TrayIcon_Click");
-            Assert.True(Run(() => form.Visible));
 
             Run(() => ((Button)Get<FormControlBox>(form, "formControlBox1").Controls[1]).PerformClick());
             Assert.True(Run(() => form.IsDisposed));
