@@ -492,8 +492,8 @@ namespace Ralbevik.DataImport
         private void bw_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             // This also runs after a cancel, and then shows the completed text unless an error was
-            // set.
-            WriteLog(_error != string.Empty ? _error : "Data Import Completed!");
+            // set or an exception ended the run.
+            WriteLog(e.Error != null ? $"Error: {e.Error.Message}" : _error != string.Empty ? _error : "Data Import Completed!");
         }
 
         private void WriteLog(string text)

@@ -379,6 +379,10 @@ namespace Ralbevik.DataImport
 
         private void bw_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            // An exception that ended the run, such as an unreachable database, is reported as an
+            // error like those the run sets itself.
+            if (e.Error != null)
+                _error = $"[{DateTime.Now}] Error: {e.Error.Message}" + Environment.NewLine + e.Error.StackTrace + Environment.NewLine + e.Error.TargetSite + Environment.NewLine;
             // A Tag on btnRestart marks a cancellation requested by Restart. The run is
             // restarted here because IsBusy is already false by the time this event fires, also
             // when the request came after the run's last check and the run was not cancelled.

@@ -29,6 +29,13 @@ namespace Ralbevik.DataImport.Tests
             Call(form, "timer1_Tick");
             WaitForRun(form, "Data Import Completed!");
             Assert.Equal(new[] { "101 12/01/2026 17:01:05", "102 12/01/2026 08:15:40", "201 12/02/2026 16:30:00" }, StoredPunches());
+
+            // An unreachable database ends the run with an exception, which is shown as an error.
+            var settings = Settings(Device("192.0.2.10", "B&W"));
+            settings.Server = "127.0.0.1,1";
+            Helper.SetSettings(settings);
+            Click(form, "btnRestart");
+            WaitForRun(form, "Error: please view log for details");
         }
 
         [Fact]

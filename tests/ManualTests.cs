@@ -40,6 +40,14 @@ namespace Ralbevik.DataImport.Tests
             WaitFor(() => Get<Label>(manual, "txtLog").Text != string.Empty, "the manual import");
             Assert.Equal("Error: Connection to device 192.0.2.99 could not be established", Run(() => Get<Label>(manual, "txtLog").Text));
             Assert.Equal(expected, StoredPunches());
+
+            // An unreachable database ends the run with an exception, which is shown as an error.
+            var settings = Settings(Device("192.0.2.10", "B&W"));
+            settings.Server = "127.0.0.1,1";
+            Helper.SetSettings(settings);
+            Click(manual, "btnOk");
+            WaitFor(() => Get<Label>(manual, "txtLog").Text != string.Empty, "the manual import");
+            Assert.StartsWith("Error: ", Run(() => Get<Label>(manual, "txtLog").Text));
         }
 
         private void Store(int personalId, string date, string time) =>
