@@ -424,12 +424,16 @@ namespace Ralbevik.DataImport
             _timer1.Enabled = false;
             // btnStop.Tag toggles between "stop" and "start" so that one button serves both
             // actions.
-            if (btnStop.Tag.ToString() == "stop" && _bw.IsBusy)
+            if (btnStop.Tag.ToString() == "stop")
             {
-                btnStop.Enabled = false;
-                btnRestart.Enabled = false;
-                WriteToProgress("Attempting to stop.", 0, 0);
-                _bw.CancelAsync();
+                // Between runs only the timer, already off, needs stopping.
+                if (_bw.IsBusy)
+                {
+                    btnStop.Enabled = false;
+                    btnRestart.Enabled = false;
+                    WriteToProgress("Attempting to stop.", 0, 0);
+                    _bw.CancelAsync();
+                }
                 btnStop.Tag = "start";
                 btnStop.Image = Resources.play;
                 toolTip1.SetToolTip(btnStop, "Start");
