@@ -149,7 +149,7 @@ namespace Ralbevik.DataImport
 
         public static IEnumerable<ComboboxItem> GetBranches()
         {
-            var conn = new SqlConnection(connectionString); conn.Open();
+            using var conn = new SqlConnection(connectionString); conn.Open();
             var cmd = new SqlCommand("select * from Branch", conn) { CommandType = System.Data.CommandType.Text };
             using (var dr = cmd.ExecuteReader())
             {
@@ -171,7 +171,7 @@ namespace Ralbevik.DataImport
 
         public static string GetMaxAttendanceDate(string IpAddress, int BranchId)
         {
-            var conn = new SqlConnection(connectionString); conn.Open();
+            using var conn = new SqlConnection(connectionString); conn.Open();
             var cmd = new SqlCommand("GetMaxAttendanceDate", conn) { CommandType = System.Data.CommandType.StoredProcedure };
             cmd.Parameters.Add(new SqlParameter("IpAddress", IpAddress));
             cmd.Parameters.Add(new SqlParameter("BranchId", BranchId));
