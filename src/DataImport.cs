@@ -272,7 +272,7 @@ namespace Ralbevik.DataImport
         private IEnumerable<Attendance> CollectDataFromDevice(Device device, IZKEM czkem, BackgroundWorker worker, DoWorkEventArgs e)
         {
             List<Attendance> attendanceList = new List<Attendance>();
-            int dwEnrollNumber1 = 0;
+            int enrollNumber = 0;
             int dwVerifyMode = 0;
             int dwInOutMode = 0;
             string sTime = string.Empty;
@@ -286,7 +286,7 @@ namespace Ralbevik.DataImport
                 if (device.DeviceType == "B&W")
                 {
 
-                    while (czkem.GetGeneralLogDataStr(1, ref dwEnrollNumber1, ref dwVerifyMode, ref dwInOutMode, ref sTime))
+                    while (czkem.GetGeneralLogDataStr(1, ref enrollNumber, ref dwVerifyMode, ref dwInOutMode, ref sTime))
                     {
                         if (worker.CancellationPending == true)
                         {
@@ -302,7 +302,7 @@ namespace Ralbevik.DataImport
                             string signInDate = Convert.ToDateTime(parts[0]).ToString("MM/dd/yyyy");
                             item = new Attendance()
                                     {
-                                        EnrollNumber = dwEnrollNumber1,
+                                        EnrollNumber = enrollNumber,
                                         VerifyMode = dwVerifyMode,
                                         InOutMode = dwInOutMode,
                                         SignInDate = signInDate,
@@ -426,10 +426,10 @@ namespace Ralbevik.DataImport
             string query = @"Delete from DeviceLog where Convert(datetime,SignInDate)>='" + _datefrom.ToShortDateString() + @"' and Convert(datetime,SignInDate)<='" + _dateto.ToShortDateString() + @"';
             Delete from Attendance where Date>='" + _datefrom.ToShortDateString() + @"' and Date<='" + _dateto.ToShortDateString() + @"';";
             Helper.ExecuteNonQuery(query);
-            // Batches of 30 start at h = 1, 31, 61. For 65 records that gives 30, 30 and 5. A
-            // cancel or failure between batches leaves the period holding only the batches already
-            // written.
-            for (int h = 1; h <= attendanceList.Count; h += 30)
+            // Batches of 30 start at batchIndex = 1, 31, 61. For 65 records that gives 30, 30 and
+            // 5. A cancel or failure between batches leaves the period holding only the batches
+            // already written.
+            for (int batchIndex = 1; batchIndex <= attendanceList.Count; batchIndex += 30)
             {
                 if (worker.CancellationPending == true)
                 {
@@ -439,7 +439,7 @@ namespace Ralbevik.DataImport
 
                 // The retry count is per batch, so earlier timeouts do not shorten later batches.
                 _retryIndex = 1;
-                List<Attendance> sublist = attendanceList.Skip(h - 1).Take(30).ToList();
+                List<Attendance> sublist = attendanceList.Skip(batchIndex - 1).Take(30).ToList();
                 SavePartialData(sublist);
                 if (_error != string.Empty)
                 {

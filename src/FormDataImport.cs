@@ -280,9 +280,9 @@ namespace Ralbevik.DataImport
                 // Only punches strictly newer than the latest stored one for this IP address and
                 // branch are kept. An empty result means nothing is stored yet, so every record is
                 // kept. The filter is skipped when the run is cancelled.
-                var maxAttendaceDateTime = Helper.GetMaxAttendanceDate(device.IpAddress, device.BranchId);
-                if (maxAttendaceDateTime != string.Empty)
-                    attendanceList = attendanceList.Where(p => p.SignInDateTime > Convert.ToDateTime(maxAttendaceDateTime)).ToList();
+                var maxAttendanceDateTime = Helper.GetMaxAttendanceDate(device.IpAddress, device.BranchId);
+                if (maxAttendanceDateTime != string.Empty)
+                    attendanceList = attendanceList.Where(p => p.SignInDateTime > Convert.ToDateTime(maxAttendanceDateTime)).ToList();
             }
             return attendanceList;
         }
