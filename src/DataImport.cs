@@ -276,11 +276,9 @@ namespace Ralbevik.DataImport
             int dwVerifyMode = 0;
             int dwInOutMode = 0;
             string sTime = string.Empty;
-            Attendance item = new Attendance();
             //读取记录集
             if (czkem.ReadGeneralLogData(1))
             {
-                item = new Attendance();
                 // Only "B&W" and "Color" are read; any other DeviceType yields no records, but the
                 // device is still disconnected.
                 if (device.DeviceType == "B&W")
@@ -300,7 +298,7 @@ namespace Ralbevik.DataImport
                             // parse is dropped by the empty catch.
                             string[] parts = sTime.Split(' ');
                             string signInDate = Convert.ToDateTime(parts[0]).ToString("MM/dd/yyyy");
-                            item = new Attendance()
+                            var item = new Attendance()
                                     {
                                         EnrollNumber = enrollNumber,
                                         VerifyMode = dwVerifyMode,
@@ -343,7 +341,7 @@ namespace Ralbevik.DataImport
                             // minute 5 gives "8:5:00". SavePartialData reformats from
                             // SignInDateTime, so the database gets "08:05:00".
                             time = idwHour + ":" + idwMinute + ":00";
-                            item = new Attendance()
+                            var item = new Attendance()
                             {
                                 EnrollNumber = Convert.ToInt32(dwEnrollNumber),
                                 VerifyMode = dwVerifyMode,

@@ -199,7 +199,6 @@ namespace Ralbevik.DataImport
             string signInDateTime = string.Empty;
             if (czkem.ReadGeneralLogData(1))
             {
-                var attendance = new Attendance();
                 // "B&W" devices return the timestamp as one string that is split on a space into
                 // date and time. "Color" devices return separate fields and a string enroll
                 // number. Any other type collects nothing.
@@ -216,7 +215,7 @@ namespace Ralbevik.DataImport
                         try
                         {
                             var logItems = signInDateTime.Split(' ');
-                            attendance = new Attendance
+                            var attendance = new Attendance
                             {
                                 EnrollNumber = enrollNumber,
                                 VerifyMode = verifyMode,
@@ -249,7 +248,7 @@ namespace Ralbevik.DataImport
                             // gives "8:5:00", so two punches in the same minute get the same time.
                             var logDate = dwMonth + "/" + dwDay + "/" + dwYear;
                             var logTime = dwHour + ":" + dwMinute + ":00";
-                            attendance = new Attendance()
+                            var attendance = new Attendance()
                             {
                                 EnrollNumber = Convert.ToInt32(dwEnrollNumber),
                                 VerifyMode = verifyMode,

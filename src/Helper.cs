@@ -73,38 +73,33 @@ namespace Ralbevik.DataImport
 
         public static string GetDatabaseIP()
         {
-            var sqlCB = new System.Data.SqlClient.SqlConnectionStringBuilder(connectionString);
-            return sqlCB.DataSource;
+            return new SqlConnectionStringBuilder(connectionString).DataSource;
         }
 
         private static Company DecryptAndDeserialize(string filename)
         {
-            Company obj;
             using (FileStream fsread = File.Open(filename, FileMode.Open))
             {
                 DES des = new DESCryptoServiceProvider();
                 using (CryptoStream s = new CryptoStream(fsread, des.CreateDecryptor(ASCIIEncoding.ASCII.GetBytes(rgbKey), ASCIIEncoding.ASCII.GetBytes(rgbIV)), CryptoStreamMode.Read))
                 {
                     var xSerial = new XmlSerializer(typeof(Company));
-                    obj = (Company)xSerial.Deserialize(s);
+                    return (Company)xSerial.Deserialize(s);
                 }
             }
-            return obj;
         }
 
         private static DeviceLogs DecryptAndDeserializeAttendances(string filename)
         {
-            DeviceLogs obj;
             using (FileStream fsread = File.Open(filename, FileMode.Open))
             {
                 DES des = new DESCryptoServiceProvider();
                 using (CryptoStream s = new CryptoStream(fsread, des.CreateDecryptor(ASCIIEncoding.ASCII.GetBytes(rgbKey), ASCIIEncoding.ASCII.GetBytes(rgbIV)), CryptoStreamMode.Read))
                 {
                     var xSerial = new XmlSerializer(typeof(DeviceLogs));
-                    obj = (DeviceLogs)xSerial.Deserialize(s);
+                    return (DeviceLogs)xSerial.Deserialize(s);
                 }
             }
-            return obj;
         }
 
         private static void EncryptAndSerialize(string filename, Company obj)
@@ -157,12 +152,11 @@ namespace Ralbevik.DataImport
                 {
                     while (dr.Read())
                     {
-                        var item = new ComboboxItem()
+                        yield return new ComboboxItem()
                         {
                             Value = Convert.ToString(dr["Id"]),
                             Text = Convert.ToString(dr["Name"])
                         };
-                        yield return item;
                     }
                 }
             }
@@ -184,8 +178,7 @@ namespace Ralbevik.DataImport
         {
             if (File.Exists("settings.ez"))
             {
-                var c = DecryptAndDeserialize("settings.ez");
-                return c;
+                return DecryptAndDeserialize("settings.ez");
             }
             return null;
         }
