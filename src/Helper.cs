@@ -190,12 +190,12 @@ namespace Ralbevik.DataImport
 
         private static void textBoxNumber_KeyPress(object sender, KeyPressEventArgs e)
         {
-            if (Convert.ToInt32(e.KeyChar) == 13 || Convert.ToInt32(e.KeyChar) == 46)
+            if (e.KeyChar == '\r' || e.KeyChar == '.')
             {
                 e.Handled = true;
                 SendKeys.Send("{TAB}");
             }
-            else if ((Convert.ToInt32(e.KeyChar) < 48 || Convert.ToInt32(e.KeyChar) > 57) && (Convert.ToInt32(e.KeyChar) != 8))
+            else if ((e.KeyChar < '0' || e.KeyChar > '9') && (e.KeyChar != '\b'))
             {
                 e.Handled = true;
             }
