@@ -233,8 +233,8 @@ namespace Ralbevik.DataImport
                 }
                 else if (device.DeviceType == "Color")
                 {
-                    var dwIndexRecord = 0;
-                    while (czkem.SSR_GetGeneralLogData(1, out dwEnrollNumber, out verifyMode, out inOutMode, out dwYear, out dwMonth, out dwDay, out dwHour, out dwMinute, out dwSecond, ref dwIndexRecord))
+                    var dwWorkCode = 0;
+                    while (czkem.SSR_GetGeneralLogData(1, out dwEnrollNumber, out verifyMode, out inOutMode, out dwYear, out dwMonth, out dwDay, out dwHour, out dwMinute, out dwSecond, ref dwWorkCode))
                     {
                         if (worker.CancellationPending)
                         {
