@@ -11,12 +11,13 @@ namespace Ralbevik.DataImport.Tests
         {
             var settings = Settings();
             settings.BackUpPath = Path.Combine(Folder, "backups");
-            settings.BackUpInterval = 2;
+            // An hour, so that no tick comes from this form's timer while later tests run.
+            settings.BackUpInterval = 60;
             Directory.CreateDirectory(settings.BackUpPath);
             Helper.SetSettings(settings);
             var form = Show(new FormDataImport());
             WaitForRun(form, "Data Import Completed!");
-            Assert.Equal(120000, Run(() => Get<Timer>(form, "_timer2").Enabled ? Get<Timer>(form, "_timer2").Interval : 0));
+            Assert.Equal(3600000, Run(() => Get<Timer>(form, "_timer2").Enabled ? Get<Timer>(form, "_timer2").Interval : 0));
             Call(form, "timer2_Tick");
             Assert.Contains($"Backup of Ralbevik written to {settings.BackUpPath}", Log(form));
             Assert.Contains("CREATE TABLE DeviceLog", File.ReadAllText(Assert.Single(Directory.GetFiles(settings.BackUpPath, "Ralbevik_*.bak"))));

@@ -47,7 +47,7 @@ namespace Ralbevik.DataImport.Tests
             program.SetApartmentState(ApartmentState.STA);
             program.Start();
             Form login = null;
-            WaitFor(() => (login = Application.OpenForms.OfType<FormLogin>().FirstOrDefault()) != null, "the login");
+            WaitFor(() => (login = Application.OpenForms.OfType<FormLogin>().FirstOrDefault())?.IsHandleCreated == true, "the login");
             login.Invoke(new Action(() => act(login)));
             var opened = new List<string>();
             while (!program.Join(100))
