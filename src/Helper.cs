@@ -160,7 +160,6 @@ namespace Ralbevik.DataImport
                     }
                 }
             }
-            conn.Close();
         }
 
         public static string GetMaxAttendanceDate(string IpAddress, int BranchId)
@@ -169,9 +168,7 @@ namespace Ralbevik.DataImport
             var cmd = new SqlCommand("GetMaxAttendanceDate", conn) { CommandType = System.Data.CommandType.StoredProcedure };
             cmd.Parameters.Add(new SqlParameter("IpAddress", IpAddress));
             cmd.Parameters.Add(new SqlParameter("BranchId", BranchId));
-            var dbMaxDate = cmd.ExecuteScalar().ToString();
-            conn.Close();
-            return dbMaxDate;
+            return cmd.ExecuteScalar().ToString();
         }
 
         public static Company GetSettings()
